@@ -16,16 +16,16 @@ namespace Mbackup {
       // PortablePath. Every other pairing throws.
       string _path;
       string _path2;
-      if (part1 is TypedFilePath.FilePath.WinPath y1)
+      if (part1 is TypedFilePath.FilePath.WinPath winBase)
       {
-        _path = y1._path;
-        if (part2 is TypedFilePath.FilePath.WinPath y2)
+        _path = winBase._path;
+        if (part2 is TypedFilePath.FilePath.WinPath winTail)
         {
-          _path2 = y2._path;
+          _path2 = winTail._path;
         }
-        else if (part2 is TypedFilePath.FilePath.PortablePath y3)
+        else if (part2 is TypedFilePath.FilePath.PortablePath portableTail)
         {
-          _path2 = y3._path;
+          _path2 = portableTail._path;
         }
         else
         {
@@ -39,16 +39,16 @@ namespace Mbackup {
         return TypedFilePath.FilePath.NewWinPath(
           Lib.ensureWinDir(_path) + _path2);
       }
-      if (part1 is TypedFilePath.FilePath.MingwPath y4)
+      if (part1 is TypedFilePath.FilePath.MingwPath mingwBase)
       {
-        _path = y4._path;
-        if (part2 is TypedFilePath.FilePath.MingwPath y5)
+        _path = mingwBase._path;
+        if (part2 is TypedFilePath.FilePath.MingwPath mingwTail)
         {
-          _path2 = y5._path;
+          _path2 = mingwTail._path;
         }
-        else if (part2 is TypedFilePath.FilePath.PortablePath y6)
+        else if (part2 is TypedFilePath.FilePath.PortablePath portableTail)
         {
-          _path2 = y6._path;
+          _path2 = portableTail._path;
         }
         else
         {
@@ -68,13 +68,13 @@ namespace Mbackup {
     public static string
       toString(TypedFilePath.FilePath tpath)
       {
-      if (tpath is TypedFilePath.FilePath.MingwPath y1)
+      if (tpath is TypedFilePath.FilePath.MingwPath mingw)
       {
-        return y1._path;
+        return mingw._path;
       }
-      if (tpath is TypedFilePath.FilePath.PortablePath y2)
+      if (tpath is TypedFilePath.FilePath.PortablePath portable)
       {
-        return y2._path;
+        return portable._path;
       }
       return ((TypedFilePath.FilePath.WinPath)tpath)._path;
       }
@@ -94,9 +94,9 @@ namespace Mbackup {
     /// result is not always a WinPath.
     /// </summary>
     public static TypedFilePath.FilePath toWin(TypedFilePath.FilePath tpath) {
-      if (tpath is TypedFilePath.FilePath.MingwPath y)
+      if (tpath is TypedFilePath.FilePath.MingwPath mingw)
       {
-        string _path = y._path;
+        string _path = mingw._path;
         return TypedFilePath.FilePath.NewWinPath(
           Lib.toWinPath(_path));
       }
@@ -109,13 +109,13 @@ namespace Mbackup {
     public static string
       toMingwPath(TypedFilePath.FilePath tpath)
       {
-      if (tpath is TypedFilePath.FilePath.PortablePath y1)
+      if (tpath is TypedFilePath.FilePath.PortablePath portable)
       {
-        return Lib.toMingwPath(y1._path);
+        return Lib.toMingwPath(portable._path);
       }
-      if (tpath is TypedFilePath.FilePath.MingwPath y2)
+      if (tpath is TypedFilePath.FilePath.MingwPath mingw)
       {
-        return y2._path;
+        return mingw._path;
       }
       return Lib.toMingwPath(((TypedFilePath.FilePath.WinPath)tpath)._path);
       }
@@ -124,9 +124,9 @@ namespace Mbackup {
     /// </summary>
     public static TypedFilePath.FilePath toMingw(TypedFilePath.FilePath tpath)
     {
-      if (tpath is TypedFilePath.FilePath.WinPath y)
+      if (tpath is TypedFilePath.FilePath.WinPath win)
       {
-        string _path = y._path;
+        string _path = win._path;
         return TypedFilePath.FilePath.NewMingwPath(
           Lib.toMingwPath(_path));
       }
@@ -139,7 +139,7 @@ namespace Mbackup {
     /// </summary>
     public static TypedFilePath.FilePath ensureDir(TypedFilePath.FilePath tpath) {
       string _path;
-      string str;
+      string dirPath;
       if (!(tpath is TypedFilePath.FilePath.MingwPath))
       {
         // A relative PortablePath has no fixed separator style, so it is rejected instead of
@@ -154,26 +154,26 @@ namespace Mbackup {
         _path = y1._path;
         if (_path.EndsWith("\\"))
         {
-          str = _path;
+          dirPath = _path;
         }
         else
         {
-          str = _path + "\\";
+          dirPath = _path + "\\";
         }
-        return TypedFilePath.FilePath.NewWinPath(str);
+        return TypedFilePath.FilePath.NewWinPath(dirPath);
       }
       TypedFilePath.FilePath.MingwPath y2
         = (TypedFilePath.FilePath.MingwPath)tpath;
       _path = y2._path;
       if (_path.EndsWith("/"))
       {
-        str = _path;
+        dirPath = _path;
       }
       else
       {
-        str = _path + "/";
+        dirPath = _path + "/";
       }
-      return TypedFilePath.FilePath.NewMingwPath(str);
+      return TypedFilePath.FilePath.NewMingwPath(dirPath);
     }
     /// <summary>
     /// Immutable tagged path. Each case holds one string that is not validated; it may be empty or
