@@ -83,11 +83,10 @@ namespace Mbackup {
     /// symmetric.
     /// </summary>
     public static string toWinPath(TypedFilePath.FilePath tpath) =>
-      tpath is TypedFilePath.FilePath.PortablePath
-        ? ((TypedFilePath.FilePath.PortablePath)tpath)._path
-        : tpath is TypedFilePath.FilePath.MingwPath
-          ? Lib.toWinPath(
-              ((TypedFilePath.FilePath.MingwPath)tpath)._path)
+      tpath is TypedFilePath.FilePath.PortablePath portable
+        ? portable._path
+        : tpath is TypedFilePath.FilePath.MingwPath mingw
+          ? Lib.toWinPath(mingw._path)
           : ((TypedFilePath.FilePath.WinPath)tpath)._path;
     /// <summary>
     /// Only MingwPath is converted. WinPath and PortablePath come back as the same instance, so the
@@ -96,9 +95,8 @@ namespace Mbackup {
     public static TypedFilePath.FilePath toWin(TypedFilePath.FilePath tpath) {
       if (tpath is TypedFilePath.FilePath.MingwPath mingw)
       {
-        string _path = mingw._path;
         return TypedFilePath.FilePath.NewWinPath(
-          Lib.toWinPath(_path));
+          Lib.toWinPath(mingw._path));
       }
       return tpath;
     }
@@ -126,9 +124,8 @@ namespace Mbackup {
     {
       if (tpath is TypedFilePath.FilePath.WinPath win)
       {
-        string _path = win._path;
         return TypedFilePath.FilePath.NewMingwPath(
-          Lib.toMingwPath(_path));
+          Lib.toMingwPath(win._path));
       }
       return tpath;
     }
@@ -149,9 +146,7 @@ namespace Mbackup {
           throw new Exception(
             "Coding error. ensureDir should not be called on PortablePath");
         }
-        TypedFilePath.FilePath.WinPath y1
-          = (TypedFilePath.FilePath.WinPath)tpath;
-        _path = y1._path;
+        _path = ((TypedFilePath.FilePath.WinPath)tpath)._path;
         if (_path.EndsWith("\\"))
         {
           dirPath = _path;
@@ -162,9 +157,7 @@ namespace Mbackup {
         }
         return TypedFilePath.FilePath.NewWinPath(dirPath);
       }
-      TypedFilePath.FilePath.MingwPath y2
-        = (TypedFilePath.FilePath.MingwPath)tpath;
-      _path = y2._path;
+      _path = ((TypedFilePath.FilePath.MingwPath)tpath)._path;
       if (_path.EndsWith("/"))
       {
         dirPath = _path;
@@ -412,8 +405,8 @@ namespace Mbackup {
       public bool Equals(object obj,
         IEqualityComparer comp)
         =>
-          obj is TypedFilePath.FilePath
-            ? Equals((TypedFilePath.FilePath)obj)
+          obj is TypedFilePath.FilePath other
+            ? Equals(other)
             : false;
       /// <summary>
       /// Two values are equal only when both style and text match exactly. The check is ordinal and
@@ -428,9 +421,8 @@ namespace Mbackup {
                  TypedFilePath.toString(this),
                  TypedFilePath.toString(obj));
       public sealed override bool Equals(object obj) =>
-        obj is TypedFilePath.FilePath
-          ? Equals(
-              (TypedFilePath.FilePath)obj)
+        obj is TypedFilePath.FilePath other
+          ? Equals(other)
           : false;
       /// <summary>
       /// Used only by the debugger to show the wrapped string as a "path" member.
