@@ -1,4 +1,3 @@
-using System;
 using Microsoft.FSharp.Core;
 
 namespace Mbackup {
